@@ -743,8 +743,8 @@ namespace JalnoRex
                         if (riddle_match)
                         {
                             //correct - TP
-                            level.teleport_target = level.Level.last_room;
-                            level.teleport_target_pos = level.Level.last_pos;
+                            level.teleport_target = level.last_room;
+                            level.teleport_target_pos = level.last_pos;
                             level.teleport_fade = true;
                             level.game.play_cue("snd_teleport_prepare");
                             level.game.reset_bits();

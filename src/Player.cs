@@ -522,13 +522,13 @@ namespace JalnoRex
             {
                 if (x_speed != 0) { cuteimage = textureb;  } else { cuteimage = texture;  }
                 Color normal_col = level.player_color;
-                col = new Color(normal_col.R, normal_col.G, normal_col.B, 50);
-                col2 = new Color(normal_col.R, normal_col.G, normal_col.B, 255);
+                col = new Color((int)normal_col.R, normal_col.G, normal_col.B, 50);
+                col2 = new Color((int)normal_col.R, normal_col.G, normal_col.B, 255);
             } else
             {
                 var normal = level.player_color;
-                col = new Color(normal.R, normal.G, normal.B, 50);
-                col2 = new Color(normal.R, normal.G, normal.B, 255);
+                col = new Color((int)normal.R, normal.G, normal.B, 50);
+                col2 = new Color((int)normal.R, normal.G, normal.B, 255);
 
                 if (x_speed != 0) { cuteimage = textureb; } else { cuteimage = texture; }
 

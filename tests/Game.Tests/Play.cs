@@ -24,10 +24,19 @@ namespace Game.Tests
         [DllImport("libSDL2-2.0.so.0")]
         static extern int SDL_PushEvent(byte[] sdlEvent);
 
-        public readonly Game1 Game;
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern int SDL_NumJoysticks();
+
+        [DllImport("libSDL2-2.0.so.0")]
+        static extern int SDL_JoystickDetachVirtual(int deviceIndex);
+
+        public new readonly Game1 Game;
         readonly Stack<IEnumerator> script = new Stack<IEnumerator>();
         Exception error;
         int frames;
+
+        /// <summary>Set by a script just before it makes the program close.</summary>
+        public bool ExitExpected;
 
         Play(Game1 game, Func<Play, IEnumerable> script)
             : base(game)
@@ -45,18 +54,26 @@ namespace Game.Tests
         {
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", saves ?? Directory.CreateTempSubdirectory().FullName);
-            using (Game1 game = new Game1())
+            // Not disposed: MonoGame's DesktopGL crashes when a disposed game's GL context is
+            // deleted under the next game in the same process.
+            Game1 game = new Game1();
             {
                 game.Components.Add(new VirtualGamePad(game));
                 Play play = new Play(game, script);
                 game.Components.Add(play);
                 game.IsFixedTimeStep = false;
                 game.Run();
+                // The undisposed game keeps its virtual pad; unplug it so the next game's pad is
+                // the first again.
+                while (SDL_NumJoysticks() > 0)
+                {
+                    SDL_JoystickDetachVirtual(0);
+                }
                 if (play.error != null)
                 {
                     ExceptionDispatchInfo.Capture(play.error).Throw();
                 }
-                Assert.Empty(play.script);
+                Assert.True(play.script.Count == 0 || play.ExitExpected, "the game closed before its script ended");
             }
         }
 
@@ -120,7 +137,7 @@ namespace Game.Tests
             Key(key, true);
             yield return Frames(hold);
             Key(key, false);
-            yield return Frames(4);
+            yield return Frames(8);
         }
 
         public IEnumerable Press(params Keys[] keys)
@@ -154,6 +171,26 @@ namespace Game.Tests
                 case Keys.Up: return 0x40000052;
                 default: return char.ToLowerInvariant((char)key);
             }
+        }
+
+        /// <summary>Waits for the menu after the splash and claims the pad with Start.</summary>
+        public IEnumerable ClaimPad()
+        {
+            yield return At("Menu", 1000);
+            yield return Press(Start);
+            Assert.True((bool)Get(Game, "found_control"));
+        }
+
+        /// <summary>Moves the menu cursor down to an entry and opens it with A.</summary>
+        public IEnumerable Open(int entry)
+        {
+            yield return Until(() => (int)Get(Game, "selectdelay") == 0);
+            for (int i = 0; Select != entry; i++)
+            {
+                Assert.True(i < 7, "menu entry " + entry + " not reached");
+                yield return Press(Keys.Down);
+            }
+            yield return Press(A);
         }
 
         public string State

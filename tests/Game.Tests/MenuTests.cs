@@ -12,7 +12,7 @@ namespace Game.Tests
         [Fact]
         public void StartOnTheMenuClaimsThePadAndSetsUpTheSaveDevice()
         {
-            Play.Run(play => ClaimPad(play));
+            Play.Run(ClaimPad);
         }
 
         static IEnumerable ClaimPad(Play play)
@@ -31,7 +31,7 @@ namespace Game.Tests
         [Fact]
         public void TrialMenuWrapsAndSkipsClearSaveAndBuyLeadsToCantBuy()
         {
-            Play.Run(play => TrialMenu(play));
+            Play.Run(TrialMenu);
         }
 
         static IEnumerable TrialMenu(Play play)
@@ -40,13 +40,13 @@ namespace Game.Tests
             List<int> down = new List<int>();
             for (int i = 0; i < 6; i++)
             {
-                yield return play.Press(Keys.Down);
+                yield return play.Move(Keys.Down);
                 down.Add(play.Select);
             }
             Assert.Equal(new[] { 1, 2, 3, 4, 6, 0 }, down);
-            yield return play.Press(Keys.Up);
+            yield return play.Move(Keys.Up);
             Assert.Equal(6, play.Select);
-            yield return play.Press(Keys.Up);
+            yield return play.Move(Keys.Up);
             Assert.Equal(4, play.Select);
 
             yield return play.Open(2);
@@ -58,15 +58,7 @@ namespace Game.Tests
         [Fact]
         public void BoughtMenuSkipsBuyAndReachesClearSave()
         {
-            Guide.IsTrialMode = false;
-            try
-            {
-                Play.Run(play => BoughtMenu(play));
-            }
-            finally
-            {
-                Guide.IsTrialMode = true;
-            }
+            Play.Run(BoughtMenu, bought: true);
         }
 
         static IEnumerable BoughtMenu(Play play)
@@ -75,12 +67,12 @@ namespace Game.Tests
             List<int> down = new List<int>();
             for (int i = 0; i < 6; i++)
             {
-                yield return play.Press(Keys.Down);
+                yield return play.Move(Keys.Down);
                 down.Add(play.Select);
             }
             Assert.Equal(new[] { 1, 3, 4, 5, 6, 0 }, down);
-            yield return play.Press(Keys.Up);
-            yield return play.Press(Keys.Up);
+            yield return play.Move(Keys.Up);
+            yield return play.Move(Keys.Up);
             Assert.Equal(5, play.Select);
             yield return play.Press(Play.A);
             Assert.Equal("DeleteSave", play.State);
@@ -91,7 +83,7 @@ namespace Game.Tests
         [Fact]
         public void InstructionsAndCreditsReturnToTheMenuWithB()
         {
-            Play.Run(play => InstructionsAndCredits(play));
+            Play.Run(InstructionsAndCredits);
         }
 
         static IEnumerable InstructionsAndCredits(Play play)
@@ -110,7 +102,7 @@ namespace Game.Tests
         [Fact]
         public void OptionsStepMusicVolumeWithinBoundsToggleEffectsAndGoBack()
         {
-            Play.Run(play => Options(play));
+            Play.Run(Options);
         }
 
         static IEnumerable Options(Play play)
@@ -119,27 +111,30 @@ namespace Game.Tests
             yield return play.Open(4);
             Assert.Equal("Options", play.State);
             Assert.Equal(0, play.Select);
-            yield return play.Press(Keys.Right);
+            yield return play.Move(Keys.Right);
             Assert.Equal(1f, Volume(play), 3);
-            yield return play.Press(Keys.Left, Keys.Left, Keys.Left);
+            for (int i = 0; i < 3; i++)
+            {
+                yield return play.Move(Keys.Left);
+            }
             Assert.Equal(0.7f, Volume(play), 3);
             for (int i = 0; i < 9; i++)
             {
-                yield return play.Press(Keys.Left);
+                yield return play.Move(Keys.Left);
             }
             Assert.Equal(0f, Volume(play));
 
-            yield return play.Press(Keys.Down);
-            yield return play.Press(Play.A);
+            yield return play.Move(Keys.Down);
+            yield return play.Move(Play.A);
             Assert.Equal(0f, (float)Play.Get(play.Game, "user_sfx_volume"));
-            yield return play.Press(Play.A);
+            yield return play.Move(Play.A);
             Assert.Equal(1f, (float)Play.Get(play.Game, "user_sfx_volume"));
 
-            yield return play.Press(Keys.Down);
-            yield return play.Press(Play.A);
+            yield return play.Move(Keys.Down);
+            yield return play.Move(Play.A);
             Assert.Equal("Menu", play.State);
             yield return play.Open(4);
-            yield return play.Press(Play.B);
+            yield return play.Move(Play.B);
             Assert.Equal("Menu", play.State);
         }
 
@@ -151,7 +146,7 @@ namespace Game.Tests
         [Fact]
         public void ExitAsksFirstThenStartClosesTheProgram()
         {
-            Play.Run(play => Exit(play));
+            Play.Run(Exit);
         }
 
         static IEnumerable Exit(Play play)

@@ -4,12 +4,15 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using System.Threading.Tasks;
 using JalnoRex;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -23,9 +26,6 @@ namespace Game.Tests
 
         [DllImport("libSDL2-2.0.so.0")]
         static extern int SDL_PushEvent(byte[] sdlEvent);
-
-        [DllImport("libSDL2-2.0.so.0")]
-        static extern int SDL_NumJoysticks();
 
         [DllImport("libSDL2-2.0.so.0")]
         static extern int SDL_JoystickDetachVirtual(int deviceIndex);
@@ -46,34 +46,63 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Starts the game in its build folder, with saves in a fresh folder, and runs the script
-        /// one step a frame until it ends; then the game exits. A failure inside ends the game and
-        /// is thrown here.
+        /// Runs a script (a static method of the tests) in a process of its own: MonoGame's
+        /// DesktopGL runs one game a process. The title is marked bought only when asked.
         /// </summary>
-        public static void Run(Func<Play, IEnumerable> script, string saves = null)
+        public static void Run(Func<Play, IEnumerable> script, string saves = null, bool bought = false)
         {
-            Directory.SetCurrentDirectory(AppContext.BaseDirectory);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", saves ?? Directory.CreateTempSubdirectory().FullName);
-            // Not disposed: MonoGame's DesktopGL crashes when a disposed game's GL context is
-            // deleted under the next game in the same process.
-            Game1 game = new Game1();
+            ProcessStartInfo start = new ProcessStartInfo("dotnet")
             {
-                game.Components.Add(new VirtualGamePad(game));
-                Play play = new Play(game, script);
-                game.Components.Add(play);
-                game.IsFixedTimeStep = false;
-                game.Run();
-                // The undisposed game keeps its virtual pad; unplug it so the next game's pad is
-                // the first again.
-                while (SDL_NumJoysticks() > 0)
+                WorkingDirectory = AppContext.BaseDirectory,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            foreach (string arg in new[] { "exec", typeof(Play).Assembly.Location, script.Method.DeclaringType.FullName, script.Method.Name, bought ? "bought" : "trial" })
+            {
+                start.ArgumentList.Add(arg);
+            }
+            start.Environment["XDG_DATA_HOME"] = saves ?? Directory.CreateTempSubdirectory().FullName;
+            using (Process child = Process.Start(start))
+            {
+                Task<string> error = child.StandardError.ReadToEndAsync();
+                string output = child.StandardOutput.ReadToEnd();
+                child.WaitForExit();
+                Assert.True(child.ExitCode == 0, output + error.Result);
+            }
+        }
+
+        /// <summary>
+        /// The child process: starts the game in its build folder and runs the script one step a
+        /// frame until it ends; then the game exits. A failure inside ends the game.
+        /// </summary>
+        static int Main(string[] args)
+        {
+            if (args[2] == "bought")
+            {
+                Guide.IsTrialMode = false;
+            }
+            MethodInfo method = typeof(Play).Assembly.GetType(args[0]).GetMethod(args[1], BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            try
+            {
+                using (Game1 game = new Game1())
                 {
-                    SDL_JoystickDetachVirtual(0);
+                    game.Components.Add(new VirtualGamePad(game));
+                    Play play = new Play(game, p => (IEnumerable)method.Invoke(null, new object[] { p }));
+                    game.Components.Add(play);
+                    game.IsFixedTimeStep = false;
+                    game.Run();
+                    if (play.error != null)
+                    {
+                        ExceptionDispatchInfo.Capture(play.error).Throw();
+                    }
+                    Assert.True(play.script.Count == 0 || play.ExitExpected, "the game closed before its script ended");
                 }
-                if (play.error != null)
-                {
-                    ExceptionDispatchInfo.Capture(play.error).Throw();
-                }
-                Assert.True(play.script.Count == 0 || play.ExitExpected, "the game closed before its script ended");
+                return 0;
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+                return 1;
             }
         }
 
@@ -109,6 +138,12 @@ namespace Game.Tests
             {
                 Game.Exit();
             }
+        }
+
+        /// <summary>Unplugs the virtual pad.</summary>
+        public void Unplug()
+        {
+            SDL_JoystickDetachVirtual(0);
         }
 
         public static IEnumerable Frames(int count)
@@ -181,16 +216,81 @@ namespace Game.Tests
             Assert.True((bool)Get(Game, "found_control"));
         }
 
+        /// <summary>From the splash: claims the pad, starts the game, pages through the story.</summary>
+        public IEnumerable IntoGame()
+        {
+            yield return ClaimPad();
+            yield return Open(0);
+            while (State == "Story" && Game.loading == 0)
+            {
+                yield return Until(() => (int)Get(Game, "storydelay") == 0);
+                yield return Press(A);
+            }
+            yield return At("InGame", 600);
+            yield return Until(() => Game.loading == 0 && Level.screen_still() && Level.loaded);
+        }
+
         /// <summary>Moves the menu cursor down to an entry and opens it with A.</summary>
         public IEnumerable Open(int entry)
         {
-            yield return Until(() => (int)Get(Game, "selectdelay") == 0);
             for (int i = 0; Select != entry; i++)
             {
                 Assert.True(i < 7, "menu entry " + entry + " not reached");
-                yield return Press(Keys.Down);
+                yield return Move(Keys.Down);
             }
             yield return Press(A);
+        }
+
+        /// <summary>A direction press once the menu's delay between moves has run out.</summary>
+        public IEnumerable Move(Keys key)
+        {
+            yield return Until(() => (int)Get(Game, "selectdelay") == 0);
+            yield return Press(key);
+        }
+
+        /// <summary>Holds a key for some frames.</summary>
+        public IEnumerable Hold(Keys key, int frames)
+        {
+            Key(key, true);
+            yield return Frames(frames);
+            Key(key, false);
+            yield return Frames(1);
+        }
+
+        /// <summary>Holds a key until the condition holds; the cat must not die on the way.</summary>
+        public IEnumerable HoldUntil(Keys key, Func<bool> condition, int limit, string what)
+        {
+            Key(key, true);
+            yield return Until(() => condition() || Level.player.dead != 0, limit, what);
+            Key(key, false);
+            yield return Frames(1);
+            Assert.True(Level.player.dead == 0, "the cat died on the way to " + what);
+        }
+
+        /// <summary>Waits for the riddle room, skips its text with A and walks to pad A, B or C.</summary>
+        public IEnumerable Answer(int pad)
+        {
+            yield return Until(() => InRoom(14, 15) && !Level.teleport_fade, 800, "the riddle room");
+            yield return Until(() => Game.riddle_time > 60, 200, "the riddle text");
+            yield return Press(A);
+            Assert.True(Game.riddle_time >= 600);
+            if (pad == 1)
+            {
+                // Pad B stands on a ledge right of the arrival column.
+                Key(Keys.Right, true);
+                Key(A, true);
+                yield return Frames(40);
+                Key(A, false);
+                Key(Keys.Right, false);
+                yield return Frames(30);
+            }
+            yield return HoldUntil(pad == 0 ? Keys.Left : Keys.Right, () => Level.teleport_fade, 400, "pad " + "ABC"[pad]);
+            yield return Until(() => !Level.teleport_fade && Level.screen_still() && Level.fade_amount == 0, 800, "the fade");
+        }
+
+        public bool InRoom(int x, int y)
+        {
+            return Level.room_x == x && Level.room_y == y && Level.screen_still();
         }
 
         public string State

@@ -9,7 +9,7 @@ namespace Game.Tests
         [Fact]
         public void SplashFadesIntoTheMenu()
         {
-            Play.Run(play => Script(play));
+            Play.Run(Script);
         }
 
         static IEnumerable Script(Play play)

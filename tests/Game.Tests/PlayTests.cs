@@ -25,6 +25,7 @@ namespace Game.Tests
             Assert.True(play.Game.check_discovered(0, 9));
             Assert.False(play.Game.check_discovered(1, 9));
 
+            yield return play.HoldUntil(Keys.Right, () => play.Level.showinfo, 300, "the sign");
             bool slid = false;
             yield return play.HoldUntil(Keys.Right, () => (slid |= !play.Level.screen_still()) && play.InRoom(1, 9), 600, "room (1,9)");
             Assert.True(play.Game.check_discovered(1, 9));
@@ -74,6 +75,41 @@ namespace Game.Tests
             Assert.Equal(528f, play.Level.player.start_x);
             Assert.Equal(0, play.Game.saving);
             Assert.False(File.Exists(SaveTests.SaveFile));
+        }
+
+        [Fact]
+        public void PadBAnswersTheRiddleWith28KeysLeft()
+        {
+            Play.Run(PadB);
+        }
+
+        static IEnumerable PadB(Play play)
+        {
+            yield return play.IntoGame();
+            play.Game.key_state[29] = true;
+            yield return play.HoldUntil(Keys.Right, () => play.Game.temp_key.Count == 1, 900, "the first key");
+            Assert.Equal(28, play.Game.keys);
+            yield return play.Answer(1);
+            Assert.True(play.InRoom(1, 9));
+        }
+
+        [Fact]
+        public void PassBlocksHoldTheCatUntilBIsHeld()
+        {
+            Play.Run(PassBlocks);
+        }
+
+        static IEnumerable PassBlocks(Play play)
+        {
+            yield return play.IntoGame();
+            play.Level.teleport(1, 9, new Microsoft.Xna.Framework.Vector2(6 * 32, 5 * 32));
+            yield return Play.Frames(60);
+            Assert.True(play.InRoom(1, 9));
+            float y = play.Level.player.position.Y;
+            Assert.InRange(y, 200f, 230f);
+            yield return Play.Frames(30);
+            Assert.Equal(y, play.Level.player.position.Y);
+            yield return play.HoldUntil(Play.B, () => play.Level.player.position.Y > 260, 120, "the floor");
         }
 
         [Fact]

@@ -276,7 +276,8 @@ namespace Game.Tests
             Assert.True(Game.riddle_time >= 600);
             if (pad == 1)
             {
-                // Pad B stands on a ledge right of the arrival column.
+                // Pad B stands on a ledge right of the arrival column: land, then jump onto it.
+                yield return Until(() => Level.player.yForce == 0 && Level.PlaceMeeting(Level.player.position.X, Level.player.position.Y + 8, 16, 16) == "block", 200, "the floor");
                 Key(Keys.Right, true);
                 Key(A, true);
                 yield return Frames(40);
@@ -286,6 +287,13 @@ namespace Game.Tests
             }
             yield return HoldUntil(pad == 0 ? Keys.Left : Keys.Right, () => Level.teleport_fade, 400, "pad " + "ABC"[pad]);
             yield return Until(() => !Level.teleport_fade && Level.screen_still() && Level.fade_amount == 0, 800, "the fade");
+        }
+
+        /// <summary>Moves the cat to a tile of a room with the level's own teleport.</summary>
+        public IEnumerable TeleportTo(int x, int y, int tileX, int tileY)
+        {
+            Level.teleport(x, y, new Vector2(tileX * 32, tileY * 32));
+            yield return Until(() => InRoom(x, y), 100, "room (" + x + "," + y + ")");
         }
 
         public bool InRoom(int x, int y)

@@ -102,9 +102,8 @@ namespace Game.Tests
         static IEnumerable PassBlocks(Play play)
         {
             yield return play.IntoGame();
-            play.Level.teleport(1, 9, new Microsoft.Xna.Framework.Vector2(6 * 32, 5 * 32));
+            yield return play.TeleportTo(1, 9, 6, 5);
             yield return Play.Frames(60);
-            Assert.True(play.InRoom(1, 9));
             float y = play.Level.player.position.Y;
             Assert.InRange(y, 200f, 230f);
             yield return Play.Frames(30);
@@ -165,8 +164,7 @@ namespace Game.Tests
         static IEnumerable Locked(Play play)
         {
             yield return play.IntoGame();
-            play.Level.teleport(8, 1, new Microsoft.Xna.Framework.Vector2(7 * 32, 8 * 32));
-            yield return Play.Until(() => play.InRoom(8, 1), 100, "room (8,1)");
+            yield return play.TeleportTo(8, 1, 7, 8);
             Block locked = ((System.Collections.Generic.List<Block>)Play.Get(play.Level, "blocks2")).Single(b => b.getID() == "locked");
             float y = locked.position.Y;
             yield return play.Hold(Keys.Right, 150);
@@ -196,8 +194,7 @@ namespace Game.Tests
         static IEnumerable Ending(Play play)
         {
             yield return play.IntoGame();
-            play.Level.teleport(9, 1, new Microsoft.Xna.Framework.Vector2(2 * 32, 8 * 32));
-            yield return Play.Until(() => play.InRoom(9, 1), 100, "room (9,1)");
+            yield return play.TeleportTo(9, 1, 2, 8);
             yield return play.HoldUntil(Keys.Right, () => play.Level.teleport_fade, 600, "the trap");
             yield return Play.Until(() => play.InRoom(0, 15) && !play.Level.teleport_fade, 900, "the lair");
             yield return play.HoldUntil(Keys.Right, () => play.Level.bridge != 0, 6000, "the switch");

@@ -17,11 +17,9 @@ namespace EasyStorage
 
     public static class EasyStorageSettings
     {
-        static Language[] supportedLanguages = { Language.English };
-
+        /// <summary>The languages of the device selector's text; there is no selector to show here.</summary>
         public static void SetSupportedLanguages(params Language[] languages)
         {
-            supportedLanguages = languages;
         }
     }
 

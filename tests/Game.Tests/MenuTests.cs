@@ -38,11 +38,7 @@ namespace Game.Tests
         {
             yield return play.ClaimPad();
             List<int> down = new List<int>();
-            for (int i = 0; i < 6; i++)
-            {
-                yield return play.Move(Keys.Down);
-                down.Add(play.Select);
-            }
+            yield return SixDowns(play, down);
             Assert.Equal(new[] { 1, 2, 3, 4, 6, 0 }, down);
             yield return play.Move(Keys.Up);
             Assert.Equal(6, play.Select);
@@ -55,6 +51,16 @@ namespace Game.Tests
             Assert.Equal("Menu", play.State);
         }
 
+        /// <summary>Presses Down six times, noting the menu entry after each.</summary>
+        static IEnumerable SixDowns(Play play, List<int> entries)
+        {
+            for (int i = 0; i < 6; i++)
+            {
+                yield return play.Move(Keys.Down);
+                entries.Add(play.Select);
+            }
+        }
+
         [Fact]
         public void BoughtMenuSkipsBuyAndReachesClearSave()
         {
@@ -65,11 +71,7 @@ namespace Game.Tests
         {
             yield return play.ClaimPad();
             List<int> down = new List<int>();
-            for (int i = 0; i < 6; i++)
-            {
-                yield return play.Move(Keys.Down);
-                down.Add(play.Select);
-            }
+            yield return SixDowns(play, down);
             Assert.Equal(new[] { 1, 3, 4, 5, 6, 0 }, down);
             yield return play.Move(Keys.Up);
             yield return play.Move(Keys.Up);

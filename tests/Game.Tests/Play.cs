@@ -167,20 +167,12 @@ namespace Game.Tests
             }
         }
 
-        public IEnumerable Press(Keys key, int hold = 4)
+        public IEnumerable Press(Keys key)
         {
             Key(key, true);
-            yield return Frames(hold);
+            yield return Frames(4);
             Key(key, false);
             yield return Frames(8);
-        }
-
-        public IEnumerable Press(params Keys[] keys)
-        {
-            foreach (Keys key in keys)
-            {
-                yield return Press(key);
-            }
         }
 
         /// <summary>Sends an SDL key event, as the keyboard does.</summary>

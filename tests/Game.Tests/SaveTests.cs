@@ -12,7 +12,13 @@ namespace Game.Tests
     {
         public static string SaveFile
         {
-            get { return Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "TestContainer", "MyFile.txt"); }
+            get { return SaveFileIn(Environment.GetEnvironmentVariable("XDG_DATA_HOME")); }
+        }
+
+        /// <summary>The game's save file under a save folder.</summary>
+        static string SaveFileIn(string saves)
+        {
+            return Path.Combine(saves, "TestContainer", "MyFile.txt");
         }
 
         /// <summary>
@@ -36,7 +42,7 @@ namespace Game.Tests
         {
             string saves = Directory.CreateTempSubdirectory().FullName;
             Play.Run(SaveAtTheTeleporter, saves, bought: true);
-            string[] lines = File.ReadAllLines(Path.Combine(saves, "TestContainer", "MyFile.txt"));
+            string[] lines = File.ReadAllLines(SaveFileIn(saves));
             Assert.Single(Array.FindAll(lines[..30], l => l == "True"));
             Assert.Equal("True", lines[30 + 9 * 15 + 1]);
             Assert.Equal("44", lines[272]);
@@ -74,7 +80,7 @@ namespace Game.Tests
             string saves = Directory.CreateTempSubdirectory().FullName;
             Play.Run(SaveAtTheTeleporter, saves, bought: true);
             Play.Run(Clear, saves, bought: true);
-            string[] lines = File.ReadAllLines(Path.Combine(saves, "TestContainer", "MyFile.txt"));
+            string[] lines = File.ReadAllLines(SaveFileIn(saves));
             Assert.Equal(274, lines.Length);
             Assert.DoesNotContain("True", lines);
             Assert.Equal("43", lines[272]);

@@ -97,7 +97,7 @@ namespace JalnoRex
 
         /// <summary>
         /// Constructor for moving tiles. xx and yy are pixels added to the position every update,
-        /// and letter is left null here.
+        /// and the letter is empty.
         /// </summary>
         public Block(Level level, int x, int y, string i, bool b, bool k, int xxx, int yyy)
         {
@@ -106,6 +106,7 @@ namespace JalnoRex
             id = i;
             blocker = b;
             killer = k;
+            letter = "";
 
             LoadContent();
             xx = xxx;
@@ -227,9 +228,7 @@ namespace JalnoRex
                 }
 
 
-                // Tiles with a letter get an extra slate-grey underlay at a lower layer depth. On
-                // the moving-tile constructor letter is null, which is not equal to "", so the
-                // underlay is drawn there too.
+                // Tiles with a letter get an extra slate-grey underlay at a lower layer depth.
                 if (letter != "")
                     spriteBatch.Draw(texture, new Vector2(position.X + level.offset_x, position.Y + level.offset_y), null, Color.SlateGray, 0f, origin, 1f, SpriteEffects.None, 0.2f);
 
@@ -277,7 +276,7 @@ namespace JalnoRex
                         spriteBatch.Draw(texture2, new Vector2(position.X + level.offset_x, position.Y + level.offset_y + 31), null, color, 0f, origin, 1f, SpriteEffects.None, 0.9f);
                 }
 
-                // Drawn even when letter is empty. With a null letter, DrawString would throw.
+                // Drawn even when letter is empty.
                 spriteBatch.DrawString(font, letter, new Vector2(position.X + level.offset_x, position.Y + level.offset_y), Color.White, 0.0f, height2, 0.8f, SpriteEffects.None, 1f);
             }
 

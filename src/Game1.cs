@@ -2992,9 +2992,9 @@ namespace JalnoRex
                             if (data == "False") { show_intro = false; }
                             else { show_intro = true; }
 
-                            // Pushes the loaded checkpoint into the live level. level1 must
-                            // already exist when this callback runs.
-                            this.level1.tcp = this.tcp;
+                            // Pushes the loaded checkpoint into the live level. A load on the menu
+                            // comes before any level exists; the level made later gets tcp then.
+                            if (this.level1 != null) { this.level1.tcp = this.tcp; }
 
                             // Overrides the flag just read, so a loaded game never replays the
                             // intro.

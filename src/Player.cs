@@ -66,6 +66,7 @@ namespace JalnoRex
             this.level = level;
             LoadContent();
             Reset(position);
+            boom = new explosion(level, position, color);
         }
 
         public Player(Level level, int x, int y)
@@ -78,9 +79,6 @@ namespace JalnoRex
             start_y = y + 16;
             LoadContent();
             Reset(new Vector2(x+16, y));
-            // The explosion is created only by this constructor. Update and Draw call boom
-            // directly, so a player built with the Vector2 constructor will fail on its first
-            // Update.
             boom = new explosion(level, position, color); ;
         }
 

@@ -411,10 +411,10 @@ namespace JalnoRex
                 else if (level.functPlaceMeeting(position.X + 1, position.Y, 16, 16) == "moveleft") { position.X -= 3 * lilspeed; }
                 else if (level.functPlaceMeeting(position.X - 1, position.Y, 16, 16) == "moveright") { position.X += 3 * lilspeed; }
 
-                // Since | is used, the step is blocked only when both checks hit, so a
-                // conveyor-platform nudge usually goes through.
-                if (level.functPlaceMeeting(position.X, position.Y + 1, 16, 16) == "moveleft") { if (level.PlaceMeeting(position.X - 1, position.Y, 16, 16) != "block" | level.PlaceMeeting(position.X + x_speed, position.Y, 16, 16) != "playerblock") { position.X -= lilspeed; } }
-                else if (level.functPlaceMeeting(position.X, position.Y + 1, 16, 16) == "moveright") { if (level.PlaceMeeting(position.X + 1, position.Y, 16, 16) != "block" | level.PlaceMeeting(position.X + 1, position.Y, 16, 16) != "playerblock") { position.X += lilspeed; } }
+                // A moving platform carries the player along unless a block or player block is in
+                // the way.
+                if (level.functPlaceMeeting(position.X, position.Y + 1, 16, 16) == "moveleft") { if (level.PlaceMeeting(position.X - 1, position.Y, 16, 16) != "block" & level.PlaceMeeting(position.X - 1, position.Y, 16, 16) != "playerblock") { position.X -= lilspeed; } }
+                else if (level.functPlaceMeeting(position.X, position.Y + 1, 16, 16) == "moveright") { if (level.PlaceMeeting(position.X + 1, position.Y, 16, 16) != "block" & level.PlaceMeeting(position.X + 1, position.Y, 16, 16) != "playerblock") { position.X += lilspeed; } }
 
                 // Hazards are tested with a 4x4 box at the centre, which gives a forgiving hitbox.
                 if (level.functPlaceMeeting2(position.X + 6, position.Y + 6, 4, 4, "hurt") | level.PlaceMeeting(position.X + 6, position.Y + 6, 4, 4) == "hurt" |this.collision_ontop =="hurt")

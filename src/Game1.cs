@@ -2097,13 +2097,13 @@ namespace JalnoRex
         {
             //dispose music that isn't playing
             if (cue_title.IsPlaying == false)
-            { cue_title.Dispose(); }
+            { cue_title.Dispose(); cue_title = soundBank.GetCue("snd_music_title"); }
             if (cue_game.IsPlaying == false)
-            { cue_game.Dispose(); }
+            { cue_game.Dispose(); cue_game = soundBank.GetCue("snd_music"); }
             if (cue_ending.IsPlaying == false)
-            { cue_ending.Dispose(); }
+            { cue_ending.Dispose(); cue_ending = soundBank.GetCue("snd_music_end"); }
             if (cue_story.IsPlaying == false)
-            { cue_story.Dispose(); }
+            { cue_story.Dispose(); cue_story = soundBank.GetCue("snd_music_story"); }
         }
 
         public void fadeactions(GameTime gameTime)

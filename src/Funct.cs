@@ -646,11 +646,11 @@ namespace JalnoRex
                         }
                     }
                  
-                    // Every checkpoint in the room writes this shared flag, so the result comes
-                    // from whichever checkpoint updates last.
+                    // Every checkpoint in the room may set this shared flag; only the level's
+                    // current checkpoint clears it.
                     if (touched)
                     {level.checkpoint_touched = true;}
-                    else
+                    else if (level.tcp == tcp)
                     {level.checkpoint_touched = false;}
                     
                     if (touched == true)
@@ -662,9 +662,6 @@ namespace JalnoRex
                     {
                     }
                     else { touched = false; checkpoint_key = false; }
-                    // save is also decremented earlier, so a checkpoint's 400-frame window lasts
-                    // about 200 frames.
-                    if (save > 0) { save -= 1; }
                     if (save == 0 & touched) { touched = false; checkpoint_key = false; }
                 }
             }

@@ -1123,6 +1123,7 @@ namespace JalnoRex
                         {
                             try
                             {
+                                ((SharedSaveDevice)saveDevice).PromptForDevice();
                                 currentGameState = PreviousGameState;
                             }
                             catch  { }

@@ -1451,7 +1451,7 @@ namespace JalnoRex
       game.stopmusic();
     }
 
-        if (((room_x != 6) | (room_x != 7)) & room_y != 15) { bridge = 0; }
+        if (((room_x != 6) & (room_x != 7)) | room_y != 15) { bridge = 0; }
 
         if (bridge > 4000) { bridge = 0; }
 
@@ -1986,7 +1986,7 @@ namespace JalnoRex
 
 
         //VERY MESSY but theres a lot of secret checks so
-        if ((player.collision_ontop != "info" | player.collision_ontop != "ghost") & !(room_x == 7 & room_y == 15) & !(room_x == 14 & room_y == 15))
+        if ((player.collision_ontop != "info" & player.collision_ontop != "ghost") & !(room_x == 7 & room_y == 15) & !(room_x == 14 & room_y == 15))
         {
           if (checkpoint_touched & room_y != 15)
           {

@@ -40,7 +40,7 @@ namespace JalnoRex
         int pos_x, pos_y;
         int spin = -1;
         int dir = -1;
-        int tcp;
+        int checkpoint_index;
         float sx, sy;
         int anim = 0;
         int save=0;
@@ -142,7 +142,7 @@ namespace JalnoRex
             {
                 sx = xxx;
                 sy = yyy;
-                tcp = xxx;
+                checkpoint_index = xxx;
                 if (yyy == 1)
                 {
                     checkpoint_teleport = true;
@@ -614,13 +614,13 @@ namespace JalnoRex
                         level.player.start_x = sx;
                         level.player.start_y = sy;
                         save = 400;
-                        level.tcp = tcp;
+                        level.current_checkpoint = checkpoint_index;
                         Level.game.play_cue("snd_checkpoint");
                         
                         // Arriving with a key saves at once and uses up the key. checkpoint_key
                         // remembers it, which hides the save/warp prompt in Draw().
                         if (level.player.holding_key)
-                        { level.save(tcp); }
+                        { level.save(checkpoint_index); }
                         checkpoint_key = level.player.holding_key;
                         level.player.holding_key = false;
                     }
@@ -630,7 +630,7 @@ namespace JalnoRex
                         level.player.position.Y > position.Y & level.player.position.Y < position.Y + 32 &
                         level.game.holdY == true & level.game.saving == 0)
                         {
-                                level.save(tcp);
+                                level.save(checkpoint_index);
                         }
 
                     if(checkpoint_teleport)
@@ -650,7 +650,7 @@ namespace JalnoRex
                     // current checkpoint clears it.
                     if (touched)
                     {level.checkpoint_touched = true;}
-                    else if (level.tcp == tcp)
+                    else if (level.current_checkpoint == checkpoint_index)
                     {level.checkpoint_touched = false;}
                     
                     if (touched == true)

@@ -136,7 +136,7 @@ namespace JalnoRex
         public List<bool> key_state = new List<bool>();
         public List<bool> discovered_rooms = new List<bool>();
         public List<int> temp_key = new List<int>();//keys collected since the last checkpoint
-        public int tcp = 43;//current checkpoint
+        public int current_checkpoint = 43;//current checkpoint
 
         public float game_speed = 1;
         public float bullettime = 100;
@@ -447,7 +447,7 @@ namespace JalnoRex
                 level1.Dispose();
             }
 
-            level1 = new Level(Services, levelPath, namesPath, enemiesPath, this, tcp);
+            level1 = new Level(Services, levelPath, namesPath, enemiesPath, this, current_checkpoint);
         }
 
         /// <summary>
@@ -2987,15 +2987,16 @@ namespace JalnoRex
                             // malformed.
                             this.sx = float.Parse(reader.ReadLine());
                             this.sy = float.Parse(reader.ReadLine());
-                            this.tcp = int.Parse(reader.ReadLine());
+                            this.current_checkpoint = int.Parse(reader.ReadLine());
 
                             data = reader.ReadLine();
                             if (data == "False") { show_intro = false; }
                             else { show_intro = true; }
 
                             // Pushes the loaded checkpoint into the live level. A load on the menu
-                            // comes before any level exists; the level made later gets tcp then.
-                            if (this.level1 != null) { this.level1.tcp = this.tcp; }
+                            // comes before any level exists; the level made later gets the checkpoint
+                            // then.
+                            if (this.level1 != null) { this.level1.current_checkpoint = this.current_checkpoint; }
 
                             // Overrides the flag just read, so a loaded game never replays the
                             // intro.
@@ -3010,7 +3011,7 @@ namespace JalnoRex
         /// Writes in the same order that Load reads. The final line is always false, so the saved
         /// intro flag is never set.
         /// </summary>
-        public void save(int ttcp)
+        public void save(int checkpoint)
         {
             // In case the user has unplugged their device after we checked IsReady and before this method was called we need to
             // check again. This is a good general practice anytime dealing with storage
@@ -3032,7 +3033,7 @@ namespace JalnoRex
 
                         writer.WriteLine(this.sx);
                         writer.WriteLine(this.sy);
-                        writer.WriteLine(ttcp);
+                        writer.WriteLine(checkpoint);
                         writer.WriteLine(false);
                     }
                     });
@@ -3049,11 +3050,11 @@ namespace JalnoRex
         private void DeleteSave()
         {
             default_stats();
-            save(tcp);
+            save(current_checkpoint);
         }
 
         /// <summary>
-        /// The starting checkpoint is 43, the same value tcp starts with.
+        /// The starting checkpoint is 43, the same value current_checkpoint starts with.
         /// </summary>
         private void default_stats()
         {
@@ -3068,7 +3069,7 @@ namespace JalnoRex
             }
             sx = 0;
             sy = 0;
-            tcp = 43;
+            current_checkpoint = 43;
         }
 
         void saveDevice_DeviceDisconnected(object sender, SaveDeviceEventArgs eventArgs)

@@ -95,8 +95,8 @@ namespace JalnoRex
     //for counting spawnpoints as the program loads
     public bool loaded = false;
     /// <summary>
-    /// Counts checkpoint tiles while the map loads. The checkpoint whose index equals tcp becomes
-    /// the spawn point.
+    /// Counts checkpoint tiles while the map loads. The checkpoint whose index equals
+    /// current_checkpoint becomes the spawn point.
     /// </summary>
     int checkpoints = 0;
 
@@ -109,7 +109,7 @@ namespace JalnoRex
     public List<Vector2> key_pos = new List<Vector2>();
     public List<Vector2> checkpoints_list = new List<Vector2>(); //list of all the checkpoints and their slot
     public int keys = 0; //holds amount of keys left
-    public int tcp = 0; //total checkpoints
+    public int current_checkpoint = 0; //checkpoint to spawn at
 
 
     //background member
@@ -173,11 +173,11 @@ namespace JalnoRex
     string deathmessage = "You died! :("; 
 
     /// <summary>
-    /// ssx is the checkpoint index to spawn at. The order of steps matters: LoadTiles creates the
+    /// checkpoint is the checkpoint index to spawn at. The order of steps matters: LoadTiles creates the
     /// player at that checkpoint, and game must be set before instant_shift, because Scan_Room
     /// reads and writes game state.
     /// </summary>
-    public Level(IServiceProvider serviceProvider, string path, string namesPath, string enemiesPath, Game1 g, int ssx)
+    public Level(IServiceProvider serviceProvider, string path, string namesPath, string enemiesPath, Game1 g, int checkpoint)
     {
             //init the content manager
             this.content = new ContentManager(serviceProvider, "Content");
@@ -194,10 +194,10 @@ namespace JalnoRex
             //used for both fades and teleports!
             background4 = Content.Load<Texture2D>("sprites/bullettimebar");
 
-            //save the total checkpoints and loadup the room
-            tcp = ssx +0;
-            // If no checkpoint index matches tcp, player stays null and instant_shift below will
-            // fail.
+            //save the starting checkpoint and loadup the room
+            current_checkpoint = checkpoint;
+            // If no checkpoint index matches current_checkpoint, player stays null and instant_shift
+            // below will fail.
             LoadTiles(path);
 
             //load the names of rooms
@@ -354,7 +354,7 @@ namespace JalnoRex
 
                 case '@':
                     // Only records a position. The player itself is created at the checkpoint
-                    // chosen by tcp.
+                    // chosen by current_checkpoint.
                     default_player_pos = new Vector2(x*32, y*32);
                      return;
 
@@ -376,7 +376,7 @@ namespace JalnoRex
                     // ... in file scan order, row by row.
                     functs.Add(new Funct(this, x * 32, y * 32, "checkpoint", true, false, checkpoints, 0));
                     add_checkpoint(x,y);
-                    if (checkpoints == tcp)
+                    if (checkpoints == current_checkpoint)
                     {
                         player = new Player(this, x * 32, y * 32 - 8);
                     }
@@ -387,7 +387,7 @@ namespace JalnoRex
                     functs.Add(new Funct(this, x * 32, y * 32, "checkpoint", true, false, checkpoints, 1));//1 = teleportframant
                     add_checkpoint(x, y);
                     add_teleport_room(x, y);
-                    if (checkpoints == tcp)
+                    if (checkpoints == current_checkpoint)
                     {
                         player = new Player(this, x * 32, y * 32 - 8);
                     }
@@ -993,10 +993,10 @@ namespace JalnoRex
     /// <summary>
     /// Held keys are cleared before the game saves, which turns them into stored keys.
     /// </summary>
-    public void save(int tc)
+    public void save(int checkpoint)
     {
       game.temp_key.Clear();
-      game.save(tc);
+      game.save(checkpoint);
     }
 
     public void PlayCue(String cue)

@@ -19,7 +19,7 @@ namespace Game.Tests
         {
             yield return play.IntoGame();
             Assert.True(play.InRoom(0, 9));
-            Assert.Equal(43, play.Level.tcp);
+            Assert.Equal(43, play.Level.current_checkpoint);
             Assert.Equal(112f, play.Level.player.start_x);
             Assert.Equal(30, play.Level.key_pos.Count);
             Assert.True(play.Game.check_discovered(0, 9));
@@ -69,7 +69,7 @@ namespace Game.Tests
             Assert.True(play.Game.key_state[key]);
             Assert.Single(play.Game.temp_key);
 
-            yield return play.HoldUntil(Keys.Right, () => play.Level.tcp == 44, 300, "the teleporter checkpoint");
+            yield return play.HoldUntil(Keys.Right, () => play.Level.current_checkpoint == 44, 300, "the teleporter checkpoint");
             Assert.Empty(play.Game.temp_key);
             Assert.False(play.Level.player.holding_key);
             Assert.Equal(528f, play.Level.player.start_x);

@@ -28,11 +28,11 @@ namespace Game.Tests
         static IEnumerable SaveAtTheTeleporter(Play play)
         {
             yield return play.IntoGame();
-            Assert.Equal(43, play.Level.tcp);
+            Assert.Equal(43, play.Level.current_checkpoint);
             Assert.True(play.InRoom(0, 9));
             yield return play.HoldUntil(Keys.Right, () => play.Game.temp_key.Count == 1, 900, "the first key");
             yield return play.Answer(0);
-            yield return play.HoldUntil(Keys.Right, () => play.Level.tcp == 44, 300, "the teleporter checkpoint");
+            yield return play.HoldUntil(Keys.Right, () => play.Level.current_checkpoint == 44, 300, "the teleporter checkpoint");
             Assert.True(play.Game.saving > 0);
             yield return Play.Until(() => File.Exists(SaveFile) && File.ReadAllLines(SaveFile).Length == 274, 200, "the save file");
         }
@@ -56,7 +56,7 @@ namespace Game.Tests
             yield return play.Open(0);
             yield return play.At("InGame", 100);
             yield return Play.Until(() => play.Level.loaded && play.Game.loading == 0);
-            Assert.Equal(44, play.Game.tcp);
+            Assert.Equal(44, play.Game.current_checkpoint);
             Assert.True(play.InRoom(1, 9));
             Assert.Equal(528f, play.Level.player.start_x);
             Assert.Equal(29, play.Game.keys);
@@ -96,7 +96,7 @@ namespace Game.Tests
             yield return play.Press(Play.RB);
             play.Key(Play.LB, false);
             Assert.Equal("Menu", play.State);
-            Assert.Equal(43, play.Game.tcp);
+            Assert.Equal(43, play.Game.current_checkpoint);
             yield return Play.Until(() => File.ReadAllLines(SaveFile)[272] == "43", 200, "the cleared save");
             yield return play.Open(0);
             Assert.Equal("Story", play.State);

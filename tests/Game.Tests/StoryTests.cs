@@ -37,7 +37,7 @@ namespace Game.Tests
             yield return Play.Until(() => play.Game.loading == 0 && play.Level.loaded);
             Assert.Equal(0, play.Level.room_x);
             Assert.Equal(9, play.Level.room_y);
-            Assert.Equal(43, play.Level.tcp);
+            Assert.Equal(43, play.Level.current_checkpoint);
         }
     }
 }

@@ -1235,54 +1235,54 @@ namespace JalnoRex
 
     /// <summary>
     /// Jumps through rooms straight away, with no animation, until the player is inside the current
-    /// room. Here yy (640) is the room width and xx (320) is the room height. The loop ends through
-    /// the break or after 101 passes. Running out of passes kills the player.
+    /// room. The loop ends through the break or after 101 passes. Running out of passes kills the
+    /// player.
     /// </summary>
     public void instant_shift()
     {
       dead_room_move = true;
-      int xx = 320;
-      int yy = 640;
+      int room_height = 320;
+      int room_width = 640;
 
       int i = 0;
 
       do
       {
 
-        if (player.position.X - 8 > yy)
+        if (player.position.X - 8 > room_width)
         {
-          blockShift(-yy, 0);
-          player.position.X = player.position.X - yy;
-          player.start_x = player.start_x - yy;
+          blockShift(-room_width, 0);
+          player.position.X = player.position.X - room_width;
+          player.start_x = player.start_x - room_width;
           
-          globalposition.X = globalposition.X - yy;
+          globalposition.X = globalposition.X - room_width;
           Scan_Room();
         }
 
-        else if (player.position.Y - 8 > xx)
+        else if (player.position.Y - 8 > room_height)
         {
-          blockShift(0, -xx);
-          player.position.Y = player.position.Y - xx;
-          player.start_y = player.start_y - xx;
-          globalposition.Y = globalposition.Y - xx;
+          blockShift(0, -room_height);
+          player.position.Y = player.position.Y - room_height;
+          player.start_y = player.start_y - room_height;
+          globalposition.Y = globalposition.Y - room_height;
           Scan_Room();
         }
 
         else if (player.position.X - 8 < 0)
         {
-          blockShift(yy, 0);
-          player.position.X = player.position.X + yy;
-          player.start_x = player.start_x + yy;
-          globalposition.X = globalposition.X + yy;
+          blockShift(room_width, 0);
+          player.position.X = player.position.X + room_width;
+          player.start_x = player.start_x + room_width;
+          globalposition.X = globalposition.X + room_width;
           Scan_Room();
         }
 
         else if (player.position.Y - 8 < 0)
         {
-          blockShift(0, xx);
-          player.position.Y = player.position.Y + xx;
-          player.start_y = player.start_y + xx;
-          globalposition.Y = globalposition.Y + xx;
+          blockShift(0, room_height);
+          player.position.Y = player.position.Y + room_height;
+          player.start_y = player.start_y + room_height;
+          globalposition.Y = globalposition.Y + room_height;
           Scan_Room();
         }
         else
@@ -1294,7 +1294,7 @@ namespace JalnoRex
           player.position.Y = player.start_y;
         }
 
-        if ((player.position.X - 8 < yy) | (player.position.X - 8 > 0) | (player.position.Y - 8 > xx) | (player.position.Y - 8 > 0)) { break; }
+        if ((player.position.X - 8 < room_width) | (player.position.X - 8 > 0) | (player.position.Y - 8 > room_height) | (player.position.Y - 8 > 0)) { break; }
         i++;
       } while (i <= 100);
 
@@ -1439,9 +1439,8 @@ namespace JalnoRex
           }
         }
 
-        // Same meaning as in instant_shift: yy is the room width and xx is the room height.
-        int xx = 320;
-        int yy = 640;
+        int room_height = 320;
+        int room_width = 640;
 
     //update bridges
     if (bridge != 0)
@@ -1467,42 +1466,42 @@ namespace JalnoRex
         // Each transition moves the whole world one room at once with tempblockShift. It also
         // moves the drawn set back the same amount with tempblockShiftdraw, so that set stays
         // where it was on screen. tempshift then slides only the drawn set into place.
-        if (player.position.X - 8 > yy)
+        if (player.position.X - 8 > room_width)
         {
-          target_x = -yy;
-          player.start_x = player.start_x - yy;
-          globalposition.X = globalposition.X - yy;
+          target_x = -room_width;
+          player.start_x = player.start_x - room_width;
+          globalposition.X = globalposition.X - room_width;
           room_x += 1;
-          tempblockShiftdraw(yy, 0);
-          tempblockShift(-yy, 0);
+          tempblockShiftdraw(room_width, 0);
+          tempblockShift(-room_width, 0);
         }
-        else if (player.position.Y - 8 > xx)
+        else if (player.position.Y - 8 > room_height)
         {
-          target_y = -xx;
-          player.start_y = player.start_y - xx;
-          globalposition.Y = globalposition.Y - xx;
+          target_y = -room_height;
+          player.start_y = player.start_y - room_height;
+          globalposition.Y = globalposition.Y - room_height;
           room_y += 1;
-          tempblockShiftdraw(0, xx);
-          tempblockShift(0, -xx);
+          tempblockShiftdraw(0, room_height);
+          tempblockShift(0, -room_height);
         }
         else if (player.position.X - 8 < 0)
         {
-          target_x = yy;
-          player.start_x = player.start_x + yy;
-          globalposition.X = globalposition.X + yy;
+          target_x = room_width;
+          player.start_x = player.start_x + room_width;
+          globalposition.X = globalposition.X + room_width;
           room_x -= 1;
 
-          tempblockShiftdraw(-yy, 0);
-          tempblockShift(yy, 0);
+          tempblockShiftdraw(-room_width, 0);
+          tempblockShift(room_width, 0);
         }
         else if (player.position.Y - 8 < 0)
         {
-          target_y = xx;
-          player.start_y = player.start_y + xx;
-          globalposition.Y = globalposition.Y + xx;
+          target_y = room_height;
+          player.start_y = player.start_y + room_height;
+          globalposition.Y = globalposition.Y + room_height;
           room_y -= 1;
-          tempblockShiftdraw(0, -xx);
-          tempblockShift(0, xx);
+          tempblockShiftdraw(0, -room_height);
+          tempblockShift(0, room_height);
         }
 
         if ((target_x != 0) | (target_y != 0))

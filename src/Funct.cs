@@ -73,7 +73,7 @@ namespace JalnoRex
 
         int stickcheck = 50;
 
-        Texture2D test_spritesheet;
+        Texture2D spritesheet;
 
         Point frameSize = new Point(32, 32);
         Point currentFrame = new Point(0, 0);
@@ -204,13 +204,13 @@ namespace JalnoRex
                     origin = new Vector2(texture.Width / 2f, texture.Height / 2f);
                 }
                 
-                if (id == "gustleft" | id == "gustright") { test_spritesheet = level.Content.Load<Texture2D>("gust2"); }
-                if (id == "gustup") { test_spritesheet = level.Content.Load<Texture2D>("gust2"); }
-                if (id == "hurt") { test_spritesheet = level.Content.Load<Texture2D>("test_sprite_sheet"); }
-                if (id == "gustleft") { test_spritesheet = level.Content.Load<Texture2D>("gust2"); }
-                if (id == "gustright") { test_spritesheet = level.Content.Load<Texture2D>("gust2"); }
-                if (id == "rightconveyer") { test_spritesheet = level.Content.Load<Texture2D>("convayer"); }
-                if (id == "leftconveyer") { test_spritesheet = level.Content.Load<Texture2D>("convayer"); }
+                if (id == "gustleft" | id == "gustright") { spritesheet = level.Content.Load<Texture2D>("gust2"); }
+                if (id == "gustup") { spritesheet = level.Content.Load<Texture2D>("gust2"); }
+                if (id == "hurt") { spritesheet = level.Content.Load<Texture2D>("test_sprite_sheet"); }
+                if (id == "gustleft") { spritesheet = level.Content.Load<Texture2D>("gust2"); }
+                if (id == "gustright") { spritesheet = level.Content.Load<Texture2D>("gust2"); }
+                if (id == "rightconveyer") { spritesheet = level.Content.Load<Texture2D>("convayer"); }
+                if (id == "leftconveyer") { spritesheet = level.Content.Load<Texture2D>("convayer"); }
                  
 
                 if (id == "key") { texture = level.Content.Load<Texture2D>("sprites/keys/key1"); 
@@ -277,8 +277,8 @@ namespace JalnoRex
         {
             // The scaled speeds are used only by the looping and bouncing movers. Crushers step by
             // the raw xx/yy, and chasers use fixed steps.
-            float rounded_xx = xx*level.game.game_speed;
-            float rounded_yy = yy * level.game.game_speed;
+            float scaled_xx = xx*level.game.game_speed;
+            float scaled_yy = yy * level.game.game_speed;
             
             // Pulse for the wizzord's glow sprites. It starts rising by 0.1 and then swings
             // between 0 and 0.6 in steps of 0.05.
@@ -511,8 +511,8 @@ namespace JalnoRex
 
 
 
-                        position.X += rounded_xx;
-                        position.Y += rounded_yy;
+                        position.X += scaled_xx;
+                        position.Y += scaled_yy;
 
                         stickcheck += 1;
                     }
@@ -564,8 +564,8 @@ namespace JalnoRex
                             if (yy < 0 && position.Y <= bottomlimit) { yy = -yy; thwomp_drop = false; }
                         }
 
-                        position.X += rounded_xx;
-                        position.Y += rounded_yy;
+                        position.X += scaled_xx;
+                        position.Y += scaled_yy;
 
                         stickcheck += 1;
                     }
@@ -590,7 +590,7 @@ namespace JalnoRex
                     else
                     {
                         // These textures are reloaded on every frame in that case. The "hurt" draw
-                        // path uses only test_spritesheet.
+                        // path uses only spritesheet.
                         texture = level.Content.Load<Texture2D>("sprites/moveup");
                         texture3 = level.Content.Load<Texture2D>("sprites/moveside");
 
@@ -929,7 +929,7 @@ namespace JalnoRex
                     {
                         // Rows are chosen by Anim_offset, the enemy type, at 32 px each. Columns
                         // cycle through the 6-frame animation.
-                        spriteBatch.Draw(test_spritesheet, new Vector2(position.X + level.offset_x,
+                        spriteBatch.Draw(spritesheet, new Vector2(position.X + level.offset_x,
                        position.Y + level.offset_y), new Rectangle(
                        currentFrame.X * frameSize.X,
                        currentFrame.Y * frameSize.Y + (Anim_offset * 32),
@@ -938,7 +938,7 @@ namespace JalnoRex
                     }
                     else
                     {
-                        spriteBatch.Draw(test_spritesheet, new Vector2(position.X + level.offset_x,
+                        spriteBatch.Draw(spritesheet, new Vector2(position.X + level.offset_x,
                       position.Y + level.offset_y), new Rectangle(
                       currentFrame.X * frameSize.X,
                       currentFrame.Y * frameSize.Y + (Anim_offset * 32),
@@ -963,7 +963,7 @@ namespace JalnoRex
                     if (id == "gustright") { visual_rotation = MathHelper.ToRadians(180); visual_layer = 0.1f; }
                     if (id == "rightconveyer") { vert = SpriteEffects.None; }
 
-                    spriteBatch.Draw(test_spritesheet, new Vector2(position.X + level.offset_x,
+                    spriteBatch.Draw(spritesheet, new Vector2(position.X + level.offset_x,
                         position.Y + level.offset_y), new Rectangle(
                         GustcurrentFrame.X * frameSize.X,
                         GustcurrentFrame.Y * frameSize.Y,
@@ -976,7 +976,7 @@ namespace JalnoRex
                     int draw_text_yv = 150;
                     Color colorFront = Color.White*0.75f;
                     string s1 = "    = Save";
-                    Vector2 pdto1 = font.MeasureString(s1) / 2;
+                    Vector2 s1_origin = font.MeasureString(s1) / 2;
 
                     // The save/warp prompt appears only when the player is inside, nothing is
                     // saving, and no key is involved. Trial mode hides the save option.
@@ -988,11 +988,11 @@ namespace JalnoRex
                         {
                             spriteBatch.DrawString(font, "    = Save", new Vector2(draw_text_xv + level.offset_x,
                                 draw_text_yv + level.offset_y - 40), colorFront,
-                            0, pdto1, 1, SpriteEffects.None, 1f);
+                            0, s1_origin, 1, SpriteEffects.None, 1f);
                         }
                         spriteBatch.DrawString(font, "    = Warp", new Vector2(draw_text_xv + level.offset_x,
                         draw_text_yv + level.offset_y - 75), colorFront,
-                        0, pdto1, 1, SpriteEffects.None, 1f);
+                        0, s1_origin, 1, SpriteEffects.None, 1f);
                         if (level.game.is_trial == false)
                         {
                             spriteBatch.Draw(texture2, new Vector2(draw_text_xv + level.offset_x - 50, draw_text_yv + level.offset_y + pos_y - 50),
@@ -1087,7 +1087,7 @@ namespace JalnoRex
                     if (level.game.riddle_time > 600)
                     {
                         string s = "X";
-                        Vector2 riddle_pos = font.MeasureString("A") / 2;
+                        Vector2 riddle_origin = font.MeasureString("A") / 2;
 
                         Color riddle_colour = Color.White;
                         if (position.X < 250)
@@ -1107,7 +1107,7 @@ namespace JalnoRex
                         }
                         spriteBatch.DrawString(font, s, new Vector2(
                                       position.X + level.offset_x, position.Y + level.offset_y), riddle_colour,
-                                  0, riddle_pos, 1, SpriteEffects.None, .2f);
+                                  0, riddle_origin, 1, SpriteEffects.None, .2f);
                     }
 
                 }

@@ -1494,13 +1494,13 @@ namespace JalnoRex
             string load = "arg";
             List<string> loadin_messages = new List<string>();
                 // Gives an index from 0 to 4, matching the five messages below.
-                double hmm = random.NextDouble() * 5;
+                double num = random.NextDouble() * 5;
                 loadin_messages.Add("GET PSYCHED!");
                 loadin_messages.Add("Retriculating rooms...");
                 loadin_messages.Add("GET READY!!");
                 loadin_messages.Add("Checking the checkpoints...");
                 loadin_messages.Add("Stay a while!");
-                load=loadin_messages.ElementAt<string>( (int)hmm);
+                load=loadin_messages.ElementAt<string>( (int)num);
                 loadmessage = load;
         }
 
@@ -2756,15 +2756,15 @@ namespace JalnoRex
 
         bool is_teleport_location(int xx, int yy)
         {
-            bool isit = false;
+            bool found = false;
             for (int i = 0; i < level1.teleport_rooms.Count; i++)
             {
-                Vector2 thisv2 = level1.teleport_rooms.ElementAt(i);
-                if (thisv2.X == xx && thisv2.Y == yy)
-                { isit = true; break; }
+                Vector2 room = level1.teleport_rooms.ElementAt(i);
+                if (room.X == xx && room.Y == yy)
+                { found = true; break; }
             }
 
-            return isit;
+            return found;
         }
 
         /// <summary>
@@ -2776,8 +2776,8 @@ namespace JalnoRex
             Vector2 teleport_pos = new Vector2(320, 160);
             for (int i = 0; i < level1.teleport_rooms.Count; i++)
             {
-                Vector2 thisv2 = level1.teleport_rooms.ElementAt(i);
-                if (thisv2.X == xx && thisv2.Y == yy)
+                Vector2 room = level1.teleport_rooms.ElementAt(i);
+                if (room.X == xx && room.Y == yy)
                 {
                     teleport_pos = level1.teleport_points.ElementAt(i);
                     break;

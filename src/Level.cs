@@ -865,8 +865,8 @@ namespace JalnoRex
 
     public void add_teleport(int xxx, int yyy, Vector2 tp)
     {
-      Vector2 rx = new Vector2(xxx, yyy);
-      teleport_rooms.Add(rx);
+      Vector2 room = new Vector2(xxx, yyy);
+      teleport_rooms.Add(room);
       teleport_points.Add(tp);
     }
 
@@ -899,32 +899,32 @@ namespace JalnoRex
 
     public bool check_key_pos(int xx, int yy)
     {
-      bool rinv = false;
+      bool found = false;
 
       foreach (Vector2 v in key_pos)
       {
         if (v.X == xx & v.Y == yy)
         {
-          rinv = true;
+          found = true;
           break;
         }
       }
-      return rinv;
+      return found;
     }
 
     public bool check_checkpoint_pos(int xx, int yy)
     {
-      bool rinv = false;
+      bool found = false;
 
       foreach (Vector2 v in checkpoints_list)
       {
         if (v.X == xx & v.Y == yy)
         {
-          rinv = true;
+          found = true;
           break;
         }
       }
-      return rinv;
+      return found;
     }
 
     /// <summary>
@@ -934,7 +934,7 @@ namespace JalnoRex
     /// </summary>
     public bool check_key_active(int xx, int yy)
     {
-      bool rinv = false;
+      bool active = false;
       int current = 0;
 
       //loops through the key list
@@ -946,16 +946,16 @@ namespace JalnoRex
           //and is NOT active
           if (game.key_state[current])
           {
-            rinv = false;
+            active = false;
             break;
           }
 
-          else rinv = true;
+          else active = true;
           break;
         }
         current++;
       }
-      return rinv;
+      return active;
     }
 
     //checks the save file, and sees how many keys are left
@@ -1818,8 +1818,8 @@ namespace JalnoRex
         string key_stored = "Keys left: " + (game.keys + game.temp_key.Count);
         string key_held = "Keys held: " + game.temp_key.Count;
 
-        Vector2 rdm = font2.MeasureString(deathmessage);// *2;
-        rdm = rdm / 2;
+        Vector2 death_size = font2.MeasureString(deathmessage);// *2;
+        death_size = death_size / 2;
 
         Vector2 start_message = font.MeasureString("<press a button>");// *2;
         start_message = start_message / 2;
@@ -1848,7 +1848,7 @@ namespace JalnoRex
             spriteBatch.DrawString(font2,
               deathmessage,
               new Vector2(offset_x + 320, offset_y + 370), Color.Yellow, 0,
-              rdm, 1, SpriteEffects.None, 0.5f);
+              death_size, 1, SpriteEffects.None, 0.5f);
 
             spriteBatch.DrawString(font,
               "<press a button>",

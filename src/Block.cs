@@ -54,7 +54,7 @@ namespace JalnoRex
         /// </summary>
         public float getrandom(int i)
         {
-            return (float)random.NextDouble() * (float)i;
+            return (float)random.NextDouble() * i;
         }
 
 

@@ -563,7 +563,7 @@ namespace JalnoRex
             audioEngine.Update();
             if (elapseTime > 1)
             {
-                this.FPS = Convert.ToSingle(frameCounter);
+                this.FPS = frameCounter;
                 frameCounter = 0;
                 elapseTime = 0;
             }
@@ -720,7 +720,7 @@ namespace JalnoRex
                         {
                             currentGameState = GameState.Pause;
                             play_cue("snd_pause");
-                        };//if controller is disconnected, pause the game
+                        }//if controller is disconnected, pause the game
 
                         if (controllerState.IsButtonDown(Buttons.RightTrigger) == true)
                         {
@@ -1491,7 +1491,6 @@ namespace JalnoRex
 
         public void get_loadmessage()
         {
-            string load = "arg";
             List<string> loadin_messages = new List<string>();
                 // Gives an index from 0 to 4, matching the five messages below.
                 double num = random.NextDouble() * 5;
@@ -1500,8 +1499,7 @@ namespace JalnoRex
                 loadin_messages.Add("GET READY!!");
                 loadin_messages.Add("Checking the checkpoints...");
                 loadin_messages.Add("Stay a while!");
-                load=loadin_messages.ElementAt<string>( (int)num);
-                loadmessage = load;
+                loadmessage = loadin_messages.ElementAt((int)num);
         }
 
         //riddle algorithm
@@ -2175,15 +2173,6 @@ namespace JalnoRex
                         spriteBatch.Draw(gamelogo, new Vector2(graphics.GraphicsDevice.Viewport.Width / 2, 60), gamelogo.Bounds, Color.White, 0, logoorigin, 1, SpriteEffects.None, 0.1f);
                     }
 
-                    Vector2 bullettimebgpos = new Vector2(120, 120);
-                    // The bar is 3 pixels per bullet-time unit, so a full 100 gives a 300-pixel
-                    // bar.
-                    Vector2 bullettimeendpos = new Vector2(bullettimebgpos.X + (bullettime * 3), bullettimebgpos.Y);
-                    Vector2 dif = bullettimeendpos - bullettimebgpos;
-                    int leng = (int)(dif.Length() / 75);
-
-                    double angle = Math.Atan2((double)dif.Y, (double)dif.X);
-                    
                     if (level1.teleport_fade == true)
                     {
                         drawbits(gameTime);
@@ -2199,13 +2188,10 @@ namespace JalnoRex
                     break;
                 case GameState.Pause:
                     {
-                        Vector2 mapkeyorigin = new Vector2(mapkey.Width / 2 + 20, mapkey.Height / 2 - 20);
-
                         Rectangle rec1_pause = new Rectangle(0, 0, graphics.GraphicsDevice.Viewport.Width, graphics.GraphicsDevice.Viewport.Height);
                         spriteBatch.Draw(MenuBackground, rec1_pause, Color.MidnightBlue);//background
 
                         font1_pos = font1.MeasureString("<Start> = Unpause") / 2;
-                        Vector2 font2_pos = font1.MeasureString("<Back> = Quit game") / 2;
                       
 
                         Color options_back = Color.Gray, options_sound = Color.Gray, pause_quit = Color.Gray;
@@ -2422,10 +2408,8 @@ namespace JalnoRex
                             }
                     }
 
-                    double user_music_volume_value = user_music_volume;
                     string sfx="on";//display SFX value as word
                     string opt_music="Music Volume:";
-                    user_music_volume_value = Math.Round(user_music_volume_value,1);
 
                     if (user_sfx_volume == 0) { sfx = "off"; }
                     if (user_music_volume == 0) { opt_music = "Music Volume: off"; }
@@ -2717,7 +2701,7 @@ namespace JalnoRex
             {
                 // Grows by 2 every draw. A new riddle line appears at each 100 mark, so the
                 // answers are fully shown once the value passes 600.
-                riddle_time = riddle_time + (1 * 2);   
+                riddle_time = riddle_time + 2;   
         
                 get_riddle();
 

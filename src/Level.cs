@@ -1223,7 +1223,7 @@ namespace JalnoRex
       actual_y += y;
 
       // The player moves with the world, so it keeps its place on screen during the slide.
-      player.position = player.position + new Vector2(x,y); ;
+      player.position = player.position + new Vector2(x,y);
 
       globalposition = globalposition - new Vector2(x, y);
 
@@ -1619,7 +1619,7 @@ namespace JalnoRex
         actual_x += x;
         actual_y += y;
 
-        player.position = player.position + new Vector2(x, y); ;
+        player.position = player.position + new Vector2(x, y);
 
         globalposition = globalposition - new Vector2(x, y);
 
@@ -1688,8 +1688,6 @@ namespace JalnoRex
       //for random death messages
       public void get_deathmessage ()
       {
-          string rinv = "arg";
-
           List<string> lines = new List<string>();
 
           // Gives [0, 10), so the cast picks an index from 0 to 9. This multiplier must equal the
@@ -1707,9 +1705,7 @@ namespace JalnoRex
           lines.Add("Aha! This is your chance to try again");
           lines.Add("YOU'RE NOT WINNER!");  
 
-          rinv = lines.ElementAt((int)num);
-
-          deathmessage = rinv;
+          deathmessage = lines.ElementAt((int)num);
       }
 
       //this handles the fade

@@ -79,7 +79,7 @@ namespace JalnoRex
             start_y = y + 16;
             LoadContent();
             Reset(new Vector2(x+16, y));
-            boom = new explosion(level, position, color); ;
+            boom = new explosion(level, position, color);
         }
 
         public Level Level
@@ -208,7 +208,7 @@ namespace JalnoRex
                 {
                     yForce = -5;
                     forcedjump = false;
-                    this.Level.game.play_cue("snd_jump"); ;
+                    this.Level.game.play_cue("snd_jump");
                 }
             }
         }
@@ -540,9 +540,6 @@ namespace JalnoRex
 
             SpriteEffects looks = SpriteEffects.None;
             if (dir == -1) { looks = SpriteEffects.FlipHorizontally; } else if (dir == 1) { looks = SpriteEffects.None; } else { looks = SpriteEffects.FlipVertically;  }
-            double deadness;
-            //deadness
-            deadness = 1.5 + blast;
 
             //draw
             if (dead == 0)

@@ -80,7 +80,7 @@ namespace JalnoRex
             Color colors = Color.Red * fade;
 
             if (position.Y < start_y - 20)
-            spriteBatch.Draw(texture, pos + new Vector2((float)block.Level.offset_x, (float)block.Level.offset_y), null, colors, 1, origin, 0.2f, SpriteEffects.None, 1f);
+            spriteBatch.Draw(texture, pos + new Vector2(block.Level.offset_x, block.Level.offset_y), null, colors, 1, origin, 0.2f, SpriteEffects.None, 1f);
             
         }
     }

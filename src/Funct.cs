@@ -932,7 +932,7 @@ namespace JalnoRex
                         spriteBatch.Draw(spritesheet, new Vector2(position.X + level.offset_x,
                        position.Y + level.offset_y), new Rectangle(
                        currentFrame.X * frameSize.X,
-                       currentFrame.Y * frameSize.Y + (Anim_offset * 32),
+                       currentFrame.Y * frameSize.Y + (Anim_offset * frameSize.Y),
                        frameSize.X,
                        frameSize.Y), change, 0f, origin, 1f, SpriteEffects.None, 1);
                     }
@@ -941,7 +941,7 @@ namespace JalnoRex
                         spriteBatch.Draw(spritesheet, new Vector2(position.X + level.offset_x,
                       position.Y + level.offset_y), new Rectangle(
                       currentFrame.X * frameSize.X,
-                      currentFrame.Y * frameSize.Y + (Anim_offset * 32),
+                      currentFrame.Y * frameSize.Y + (Anim_offset * frameSize.Y),
                       frameSize.X,
                       frameSize.Y), change, 0f, origin, 1f, SpriteEffects.FlipHorizontally, 1);
                     }

@@ -521,7 +521,7 @@ namespace JalnoRex
 
         public void discover_all()
         {
-            for (int i = 0; i < 240; i++)
+            for (int i = 0; i < discovered_rooms.Count; i++)
             {
                 discovered_rooms[i] = true;
             }
@@ -2954,7 +2954,7 @@ namespace JalnoRex
                                 }
                             }
 
-                            for (int i = 0; i < 240; i++)
+                            for (int i = 0; i < discovered_rooms.Count; i++)
                             {
                                 data = reader.ReadLine();
                                 if (data == "False")
@@ -3010,7 +3010,7 @@ namespace JalnoRex
                             writer.WriteLine(key_state[i]);
                         }
 
-                        for (int i = 0; i < 240; i++)
+                        for (int i = 0; i < discovered_rooms.Count; i++)
                         {
                             writer.WriteLine(discovered_rooms[i]);
                         }

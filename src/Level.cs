@@ -1764,8 +1764,8 @@ namespace JalnoRex
         Color bg_col = bg_color;
         Color bgb = bg_col * game.bgfade;
 
-        spriteBatch.Draw(background3, new Vector2(80, 140), bgb);
-        spriteBatch.Draw(background2, new Vector2(80, 140), bgb);
+        spriteBatch.Draw(background3, new Vector2(offset_x, offset_y), bgb);
+        spriteBatch.Draw(background2, new Vector2(offset_x, offset_y), bgb);
 
         if ((room_x == 0 & room_y <= 9) | room_x == 14 | room_y == 0 | room_x == 7 & room_y <= 5)
         {

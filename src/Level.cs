@@ -173,9 +173,9 @@ namespace JalnoRex
     string deathmessage = "You died! :("; 
 
     /// <summary>
-    /// checkpoint is the checkpoint index to spawn at. The order of steps matters: LoadTiles creates the
-    /// player at that checkpoint, and game must be set before instant_shift, because Scan_Room
-    /// reads and writes game state.
+    /// checkpoint is the index of the checkpoint to spawn at. The order of steps matters: LoadTiles
+    /// creates the player at that checkpoint, and game must be set before instant_shift, because
+    /// Scan_Room reads and writes game state.
     /// </summary>
     public Level(IServiceProvider serviceProvider, string path, string namesPath, string enemiesPath, Game1 g, int checkpoint)
     {
